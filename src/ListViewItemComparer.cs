@@ -63,9 +63,9 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
 								// little-endian hosts.
 								@int = System.Net.IPAddress.HostToNetworkOrder(@int);
 								int2 = System.Net.IPAddress.HostToNetworkOrder(int2);
-								// Subtraction can overflow for addresses far apart, which flips
-								// the sign of the result.
-								num = @int - int2;
+								// Compared as unsigned, so addresses from 128.0.0.0 up sort after
+								// the lower ones and far-apart addresses cannot overflow.
+								num = ((uint)@int).CompareTo((uint)int2);
 							}
 							else
 							{
