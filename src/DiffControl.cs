@@ -1231,10 +1231,9 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
                         }
                         else
                         {
-                            // A camera missing this code gets a single tab here, while other
-                            // cameras get two cells. Columns to its right on this row shift by
-                            // one.
-                            sb.Append("\t");
+                            // A camera missing this code gets two empty cells, like the other
+                            // cameras, so the columns to its right stay aligned.
+                            sb.Append("\t\t");
                         }
                     }
                     // A row is written only when at least one camera has a changed value, so the
