@@ -53,7 +53,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
 			try
 			{
 				// Other exceptions, such as access denied, are not caught and reach the caller.
-				Mutex.OpenExisting(Lorvolin.Bus.AdminConsole.AcCommon.SharedInstance.MainMutex);
+				Mutex.OpenExisting(Lorvolin.Bus.AdminConsole.AcCommon.SharedInstance.MainMutex).Dispose();
 				result = true;
 			}
 			catch (WaitHandleCannotBeOpenedException)

@@ -167,7 +167,6 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             CreateSaveCGIDirctory(selectedPath);
             Dictionary<string, List<String>> beforTranslatedDataDic = new Dictionary<string, List<String>>();
             Dictionary<string, List<string>> afterTranslatedDataDic = new Dictionary<string, List<string>>();
-            CreateSaveCGIDirctory(selectedPath);
             List<int> cameraIdList = MakeCameraIDIterator(beforIPAdderDic, afterIPAdderDic);
             Dictionary<string, string> beforDataDictionary;
             Dictionary<string, string> afterDataDictionary;
@@ -518,113 +517,129 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             string[] csvLine = new string[0];
             string WordingFilePath =
                 System.IO.Path.Combine(SharedInstance.DataPath, WORDFILENAME);
-            StreamReader sr = new StreamReader(WordingFilePath, Encoding.UTF8);
-
-            int indexNumber = -1; //ワードファルにおける「セットアップデータ名」の列番号
-            int categoryNumber = -1; //ワードファイルにおける「データカテゴリーナンバー」の列番号
-            int outputNumber = -1; //ワードファイルにおける「切り替え値」列番号
-
-            //1行目の項目名が仕様と異なった場合はエラー返却
-            readString = sr.ReadLine();
-            // The first line is the header row. The column indexes are found by name, so the
-            // column order in the wording file can change as long as the header names match the
-            // constants.
-            csvLine = readString.Split('\t');
-            for (int i = 0; i < csvLine.Length; i++)
+            StreamReader sr = null;
+            try
             {
-                if (csvLine[i] == KEY_SETUPDATA)
-                {
-                    indexNumber = i;
-                }
-                else if (csvLine[i] == KEY_CATEGORY)
-                {
-                    categoryNumber = i;
-                }
-                else if (csvLine[i] == KEY_OUTPUT)
-                {
-                    outputNumber = i;
-                }
-            }
-            // Only the set data column and the category column are required. If the Output column
-            // is missing, outputNumber stays -1, and indexing with it throws on the first data
-            // row.
-            if (indexNumber < 0 || categoryNumber < 0)
-            {
-                return false;
-            }
+                sr = new StreamReader(WordingFilePath, Encoding.UTF8);
 
-            while ((readString = sr.ReadLine()) != null)
-            {
-                if (readString != "")
+                int indexNumber = -1; //ワードファルにおける「セットアップデータ名」の列番号
+                int categoryNumber = -1; //ワードファイルにおける「データカテゴリーナンバー」の列番号
+                int outputNumber = -1; //ワードファイルにおける「切り替え値」列番号
+
+                //1行目の項目名が仕様と異なった場合はエラー返却
+                readString = sr.ReadLine();
+                // The first line is the header row. The column indexes are found by name, so the
+                // column order in the wording file can change as long as the header names match the
+                // constants.
+                csvLine = readString.Split('\t');
+                for (int i = 0; i < csvLine.Length; i++)
                 {
-                    csvLine = readString.Split('\t');
-                    // Rows with fewer than ten cells are ignored. Data rows must therefore have at
-                    // least ten tab-separated cells even if the trailing ones are empty.
-                    if (csvLine.Length > 9)
+                    if (csvLine[i] == KEY_SETUPDATA)
                     {
-                        // Column 0 holds the word number used to look up the display label. Rows
-                        // without it, or without a set data code, are skipped.
-                        if (csvLine[indexNumber] != "" && csvLine[0] != "")
-                        {
-                            //セットデータと参照ワード番号の対応表を作る
-                            m_wordNumberDictionary.Add(csvLine[indexNumber], csvLine[0]);
+                        indexNumber = i;
+                    }
+                    else if (csvLine[i] == KEY_CATEGORY)
+                    {
+                        categoryNumber = i;
+                    }
+                    else if (csvLine[i] == KEY_OUTPUT)
+                    {
+                        outputNumber = i;
+                    }
+                }
+                // Only the set data column and the category column are required. If the Output column
+                // is missing, outputNumber stays -1, and indexing with it throws on the first data
+                // row, which fails the load.
+                if (indexNumber < 0 || categoryNumber < 0)
+                {
+                    return false;
+                }
 
-                            //セットデータとカテゴリーナンバーの対応表を作る。
-                            //もしカテゴリーナンバーに無い場合は、空文字を登録する。
-                            if (csvLine[categoryNumber] == "")
+                while ((readString = sr.ReadLine()) != null)
+                {
+                    if (readString != "")
+                    {
+                        csvLine = readString.Split('\t');
+                        // Rows with fewer than ten cells are ignored. Data rows must therefore have at
+                        // least ten tab-separated cells even if the trailing ones are empty.
+                        if (csvLine.Length > 9)
+                        {
+                            // Column 0 holds the word number used to look up the display label. Rows
+                            // without it, or without a set data code, are skipped.
+                            if (csvLine[indexNumber] != "" && csvLine[0] != "")
                             {
-                                m_categoryDictionary.Add(csvLine[indexNumber], "");
-                            }
-                            else
-                            {
-                                try
-                                {
-                                    // A category that is not an integer falls back to an empty
-                                    // string instead of aborting the load.
-                                    m_categoryDictionary.Add(csvLine[indexNumber],
-                                                         CmnForm.GetWord(Int32.Parse(csvLine[categoryNumber])));
-                                }
-                                catch
+                                //セットデータと参照ワード番号の対応表を作る
+                                m_wordNumberDictionary.Add(csvLine[indexNumber], csvLine[0]);
+
+                                //セットデータとカテゴリーナンバーの対応表を作る。
+                                //もしカテゴリーナンバーに無い場合は、空文字を登録する。
+                                if (csvLine[categoryNumber] == "")
                                 {
                                     m_categoryDictionary.Add(csvLine[indexNumber], "");
                                 }
-                            }
-
-                            //OutputのIDを、セットデータと対応させる
-                            m_outputDictionary.Add(csvLine[indexNumber], csvLine[outputNumber]);
-
-                            //セットデータの内容変換が必要な場合、変換表を作り対応させる
-                            int corectionStartColumn = outputNumber + 1;
-                            // Conversion cells start right after the Output column and alternate
-                            // raw value, word number, raw value, word number, and so on. They are
-                            // read until an empty raw value cell or the end of the row.
-                            if (csvLine.Length > corectionStartColumn && csvLine[corectionStartColumn] != "")
-                            {
-                                Dictionary<string, string> choicesCorrectionDic = new Dictionary<string, string>();
-                                int colomnCnt = 0;
-                                while (csvLine[corectionStartColumn + colomnCnt] != "")
+                                else
                                 {
-                                    // Each raw value maps to the word number in the next cell. A
-                                    // raw value in the last cell with no partner makes
-                                    // csvLine[...+1] throw, and a repeated raw value in one row
-                                    // makes Add throw.
-                                    choicesCorrectionDic.Add(csvLine[corectionStartColumn + colomnCnt],
-                                                             csvLine[corectionStartColumn + colomnCnt + 1]);
-                                    colomnCnt += 2;
-                                    if (csvLine.Length <= corectionStartColumn + colomnCnt)
+                                    try
                                     {
-                                        break;
+                                        // A category that is not an integer falls back to an empty
+                                        // string instead of aborting the load.
+                                        m_categoryDictionary.Add(csvLine[indexNumber],
+                                                             CmnForm.GetWord(Int32.Parse(csvLine[categoryNumber])));
+                                    }
+                                    catch
+                                    {
+                                        m_categoryDictionary.Add(csvLine[indexNumber], "");
                                     }
                                 }
-                                // The conversion table is stored under the text of column 9.
-                                // TranslationValue looks tables up by set data code.
-                                m_choicesCorection.Add(csvLine[9], choicesCorrectionDic);
+
+                                //OutputのIDを、セットデータと対応させる
+                                m_outputDictionary.Add(csvLine[indexNumber], csvLine[outputNumber]);
+
+                                //セットデータの内容変換が必要な場合、変換表を作り対応させる
+                                int corectionStartColumn = outputNumber + 1;
+                                // Conversion cells start right after the Output column and alternate
+                                // raw value, word number, raw value, word number, and so on. They are
+                                // read until an empty raw value cell or the end of the row.
+                                if (csvLine.Length > corectionStartColumn && csvLine[corectionStartColumn] != "")
+                                {
+                                    Dictionary<string, string> choicesCorrectionDic = new Dictionary<string, string>();
+                                    int colomnCnt = 0;
+                                    while (csvLine[corectionStartColumn + colomnCnt] != "")
+                                    {
+                                        // Each raw value maps to the word number in the next cell. A
+                                        // raw value in the last cell with no partner makes
+                                        // csvLine[...+1] throw, and a repeated raw value in one row
+                                        // makes Add throw; either fails the load.
+                                        choicesCorrectionDic.Add(csvLine[corectionStartColumn + colomnCnt],
+                                                                 csvLine[corectionStartColumn + colomnCnt + 1]);
+                                        colomnCnt += 2;
+                                        if (csvLine.Length <= corectionStartColumn + colomnCnt)
+                                        {
+                                            break;
+                                        }
+                                    }
+                                    // The conversion table is stored under the set data code,
+                                    // which TranslationValue looks tables up by.
+                                    m_choicesCorection.Add(csvLine[indexNumber], choicesCorrectionDic);
+                                }
                             }
                         }
                     }
                 }
             }
-            sr.Close();
+            catch
+            {
+                // A missing or unreadable wording file, or a row that cannot be loaded, fails the
+                // load, and the constructor shows the read-error dialog.
+                return false;
+            }
+            finally
+            {
+                if (sr != null)
+                {
+                    sr.Close();
+                }
+            }
             return true;
         }
 
@@ -1023,9 +1038,10 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
                     StringBuilder nameInfoBuilder = new StringBuilder();
 
                     Boolean inQuotationMarks = false;
+                    Boolean inNumber = false;
                     // Walks the raw value with a quoted/unquoted state. A quoted run becomes one
-                    // entry, and each digit outside quotes becomes its own entry. For example,
-                    // 1,"admin",2,"guest" gives the list 1, admin, 2, guest.
+                    // entry, and each run of digits outside quotes becomes its own entry. For
+                    // example, 1,"admin",12,"guest" gives the list 1, admin, 12, guest.
                     foreach (char infoChar in nameInfo)
                     {
                         if (inQuotationMarks == false)
@@ -1037,14 +1053,17 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
                             }
                             else
                             {
-                                // Only single characters are tested here, so a multi-digit number
-                                // outside quotes adds one list entry per digit and shifts the
-                                // number/name pairing that follows.
-                                if (Char.IsNumber(infoChar))
+                                // A digit that follows a digit extends the number already listed.
+                                if (Char.IsNumber(infoChar) && inNumber)
+                                {
+                                    nameInfoList[nameInfoList.Count - 1] += infoChar;
+                                }
+                                else if (Char.IsNumber(infoChar))
                                 {
                                     nameInfoList.Add(infoChar.ToString());
                                 }
                             }
+                            inNumber = Char.IsNumber(infoChar);
                         }
                         else
                         {
@@ -1067,9 +1086,12 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
                     {
                         nameInfoBuilder.Append(nameInfoList[i] + "[" + nameInfoList[i + 1] + "] ");
                     }
-                    // Drops the trailing space added after the last pair. If the list is empty,
-                    // the length is zero and Remove throws.
-                    nameInfoBuilder.Remove(nameInfoBuilder.Length - 1, 1);
+                    // Drops the trailing space added after the last pair. An empty list leaves
+                    // nothing to drop.
+                    if (nameInfoBuilder.Length > 0)
+                    {
+                        nameInfoBuilder.Remove(nameInfoBuilder.Length - 1, 1);
+                    }
                     translatedValue = nameInfoBuilder.ToString();
                     return true;
                 #endregion

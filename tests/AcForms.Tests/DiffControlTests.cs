@@ -169,7 +169,7 @@ namespace AcForms.Tests
                                Address("EDGW{0}", "192.168.0.1") + Address("PRISRV{0}", "192.168.0.2") +
                                Address("SECSRV{0}", "192.168.0.3") + Address("PRISRVIP{0}", "192.168.0.4") +
                                Address("SECSRVIP{0}", "192.168.0.5") +
-                               "UNAME,\"1,\"admin\",2,\"guest\"\"\r\nPREPOSINAME,\"1, 2,3\"\r\nNEWCODE,\"raw value\"\r\n";
+                               "UNAME,\"1,\"admin\",12,\"guest\"\"\r\nPREPOSINAME,\"1, 2,3\"\r\nNEWCODE,\"raw value\"\r\n";
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             try
@@ -194,7 +194,7 @@ namespace AcForms.Tests
                 "Network\tSecondary DNS server\t192.168.0.3",
                 "Server\tPrimary VMS server IP address\t192.168.0.4",
                 "Server\tSecondary VMS server IP address\t192.168.0.5",
-                "User\tUser names\t1[admin] 2[guest]",
+                "User\tUser names\t1[admin] 12[guest]",
                 "Preset\tPreset positions\t1/2/3",
                 "\tNEWCODE\traw value",
             }, ReadLines(m_selectedPath, "camera.csv"));
@@ -218,15 +218,25 @@ namespace AcForms.Tests
             Assert.Equal(new[] { "Error: The setup data files could not be saved." }, boxes);
         }
 
-        [Fact]
-        public void WordFileWithoutRequiredColumnShowsErrorBoxAndSavesNothing()
+        /// <summary>A word file whose rows name one setup data code twice.</summary>
+        private const string DUPLICATE_CODE = "Word ID\t\t\t\t\t\t\t\t\tSetup data\tCategory\tOutput\n" +
+                                              "77402000\t\t\t\t\t\t\t\t\tUNAME\t\t1\n77402000\t\t\t\t\t\t\t\t\tUNAME\t\t1\n";
+
+        [Theory]
+        [InlineData("Word ID\t\t\t\t\t\t\t\t\tSetup data\t\tOutput\n")]
+        [InlineData(DUPLICATE_CODE)]
+        [InlineData(null)]
+        public void UnreadableWordFileShowsErrorBoxAndSavesNothing(string wordFileText)
         {
             string wordFile = Path.Combine(SharedInstance.DataPath, "words_SendCameraCGI.csv");
             string shippedWordFile = wordFile + ".shipped";
             File.Move(wordFile, shippedWordFile);
             try
             {
-                File.WriteAllText(wordFile, "Word ID\t\t\t\t\t\t\t\t\tSetup data\t\tOutput\n");
+                if (wordFileText != null)
+                {
+                    File.WriteAllText(wordFile, wordFileText);
+                }
                 DiffControl diffControl = null;
                 List<string> boxes = CloseMessageBoxes(() => diffControl = new DiffControl());
                 Assert.Equal(new[] { "Error: The word file could not be read." }, boxes);
