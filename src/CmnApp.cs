@@ -1,15 +1,13 @@
 using Lorvolin.Bus.AdminConsole.AcCommon;
-using Lorvolin.Bus.AdminConsole.AcFileIO;
 using System;
 using System.IO;
 using System.Threading;
-using System.Windows.Forms;
 
 namespace Lorvolin.Bus.AdminConsole.AcForms
 {
 	public class CmnApp
 	{
-		public static Lorvolin.Bus.AdminConsole.AcCommon.WordingCtrl WordCtrl
+		public static WordingCtrl WordCtrl
 		{
 			get
 			{
@@ -17,11 +15,11 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
 			}
 		}
 
-		public static Lorvolin.Bus.AdminConsole.AcCommon.AppLogCtrl AppLog
+		public static AppLogCtrl AppLog
 		{
 			get
 			{
-				return Lorvolin.Bus.AdminConsole.AcCommon.SharedInstance.AppLog;
+				return SharedInstance.AppLog;
 			}
 		}
 
@@ -29,7 +27,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
 		{
 			get
 			{
-				return Lorvolin.Bus.AdminConsole.AcCommon.SharedInstance.EnableLog;
+				return SharedInstance.EnableLog;
 			}
 		}
 
@@ -49,18 +47,16 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
 		/// </summary>
 		public static bool IsAliveMainConsole()
 		{
-			bool result;
 			try
 			{
 				// Other exceptions, such as access denied, are not caught and reach the caller.
-				Mutex.OpenExisting(Lorvolin.Bus.AdminConsole.AcCommon.SharedInstance.MainMutex).Dispose();
-				result = true;
+				Mutex.OpenExisting(SharedInstance.MainMutex).Dispose();
+				return true;
 			}
 			catch (WaitHandleCannotBeOpenedException)
 			{
-				result = false;
+				return false;
 			}
-			return result;
 		}
 
 		/// <summary>
@@ -68,16 +64,15 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
 		/// </summary>
 		protected bool CreateWorkDirectory()
 		{
-			bool result = true;
 			try
 			{
-				Directory.CreateDirectory(Lorvolin.Bus.AdminConsole.AcCommon.SharedInstance.WorkPath);
+				Directory.CreateDirectory(SharedInstance.WorkPath);
 			}
-			catch (System.Exception)
+			catch (Exception)
 			{
-				result = false;
+				return false;
 			}
-			return result;
+			return true;
 		}
 	}
 }
