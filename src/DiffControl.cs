@@ -88,7 +88,6 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
 
         #region 外部変数
         private CmnForm m_errForm = new CmnForm();
-        private static string WORD_FILE = "words_SendCameraCGI.csv";
         #endregion
 
         #region 内部変数
@@ -144,12 +143,12 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
         /// 指定ディレクトリに設定前および設定後のセットアップデータからなるCGIファイルを用意された形で保存します。
         /// </summary>
         /// <param name="beforIPAdderDic">設定作業を始める前のカメラIPアドレス対応表。</param>
-        /// <param name="beforCGIResultDic">設定作業を始める前のセットアップデータ対応表。</param>
+        /// <param name="cgiResultDic">設定作業を始める前のセットアップデータ対応表。</param>
         /// <param name="afterIPAdderDic">設定作業を終えたカメラIPアドレス対応表。</param>
         /// <param name="afterCGIResultDic">設定作業を終えた後のセットアップデータ対応表。</param>
         /// <param name="selectedPath">設定前のディレクトリと設定後のディレクトリを保存するディレクトリのパス。</param>
         public void SaveCGIFile(Dictionary<int, string> beforIPAdderDic,
-                                Dictionary<int, string> beforCGIResultDic,
+                                Dictionary<int, string> cgiResultDic,
                                 Dictionary<int, string> afterIPAdderDic,
                                 Dictionary<int, string> afterCGIResultDic,
                                 string selectedPath)
@@ -160,7 +159,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             }
             // Null dictionaries are replaced with empty ones, so a missing input simply produces
             // no files for that side.
-            NullArgumentSupport(ref beforIPAdderDic, ref beforCGIResultDic, ref afterIPAdderDic, ref afterCGIResultDic);
+            NullArgumentSupport(ref beforIPAdderDic, ref cgiResultDic, ref afterIPAdderDic, ref afterCGIResultDic);
             bool saveCGIFileResult = true;
 
 
@@ -173,10 +172,10 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
 
             foreach (int cameraId in cameraIdList)
             {
-                if (beforCGIResultDic.ContainsKey(cameraId) &&
-                    beforCGIResultDic[cameraId] != null)
+                if (cgiResultDic.ContainsKey(cameraId) &&
+                    cgiResultDic[cameraId] != null)
                 {
-                    beforDataDictionary = MakeSetDataDictionary(beforCGIResultDic[cameraId]);
+                    beforDataDictionary = MakeSetDataDictionary(cgiResultDic[cameraId]);
                     beforTranslatedDataDic = Translation(beforDataDictionary);
                     // The before IP dictionary must hold every camera ID that has before setup
                     // data, or the indexer throws outside any catch.
@@ -207,7 +206,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
         /// </summary>
         /// <param name="beforIPAdderDic">記録した時のSETdataCGIデータ対応表</param>
         public void SaveDiffFile(Dictionary<int, string> beforIPAdderDic,
-                                Dictionary<int, string> beforCGIResultDic,
+                                Dictionary<int, string> cgiResultDic,
                                 Dictionary<int, string> afterIPAdderDic,
                                 Dictionary<int, string> afterCGIResultDic,
                                 string selectedPath)
@@ -216,7 +215,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             {
                 return;
             }
-            NullArgumentSupport(ref beforIPAdderDic, ref beforCGIResultDic, ref afterIPAdderDic, ref afterCGIResultDic);
+            NullArgumentSupport(ref beforIPAdderDic, ref cgiResultDic, ref afterIPAdderDic, ref afterCGIResultDic);
             bool beforFlag;
             bool afterFlag;
             bool saveDiffFileResult = true;
@@ -233,11 +232,11 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             foreach (int cameraId in cameraIdList)
             {
                 beforFlag = true;
-                if (beforCGIResultDic.ContainsKey(cameraId))
+                if (cgiResultDic.ContainsKey(cameraId))
                 {
-                    if (beforCGIResultDic[cameraId] != null)
+                    if (cgiResultDic[cameraId] != null)
                     {
-                        beforDataDictionary = MakeSetDataDictionary(beforCGIResultDic[cameraId]);
+                        beforDataDictionary = MakeSetDataDictionary(cgiResultDic[cameraId]);
                         beforTranslatedDataDic = Translation(beforDataDictionary);
                     }
                     else
@@ -286,7 +285,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
         /// 差分出力用のCSVファイルも保存します。
         /// </summary>
         public void SaveCGIAndDiffFile(Dictionary<int, string> beforIPAdderDic,
-                                        Dictionary<int, string> beforCGIResultDic,
+                                        Dictionary<int, string> cgiResultDic,
                                         Dictionary<int, string> afterIPAdderDic,
                                         Dictionary<int, string> afterCGIResultDic,
                                         string selectedPath)
@@ -296,7 +295,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
                 return;
             }
 
-            NullArgumentSupport(ref beforIPAdderDic, ref beforCGIResultDic, ref afterIPAdderDic, ref afterCGIResultDic);
+            NullArgumentSupport(ref beforIPAdderDic, ref cgiResultDic, ref afterIPAdderDic, ref afterCGIResultDic);
             bool beforFlag;
             bool afterFlag;
             bool saveCGIFileResult = true;
@@ -314,11 +313,11 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             foreach (int cameraId in cameraIdList)
             {
                 beforFlag = true;
-                if (beforCGIResultDic.ContainsKey(cameraId))
+                if (cgiResultDic.ContainsKey(cameraId))
                 {
-                    if (beforCGIResultDic[cameraId] != null)
+                    if (cgiResultDic[cameraId] != null)
                     {
-                        beforDataDictionary = MakeSetDataDictionary(beforCGIResultDic[cameraId]);
+                        beforDataDictionary = MakeSetDataDictionary(cgiResultDic[cameraId]);
                         beforTranslatedDataDic = Translation(beforDataDictionary);
                         if (SaveCGIFileExec(m_beforDirectoryPath, beforIPAdderDic[cameraId], beforTranslatedDataDic) == false)
                         {
@@ -375,16 +374,15 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
         private bool SaveCGIFileExec(string saveFolderPath, string cameraIP, Dictionary<string, List<string>> TranslatedData)
         {
             StreamWriter sw = null;
-            string beforCSVFileName;string category;string setdataWord;string translatedValue;
+            string csvFileName;string category;string setdataWord;string translatedValue;
             string lineString;
-            bool result;
 
             try
             {
-                beforCSVFileName = System.IO.Path.Combine(saveFolderPath, cameraIP + ".csv");
+                csvFileName = Path.Combine(saveFolderPath, cameraIP + ".csv");
                 // Each camera's file is named after its IP address and overwritten if it exists.
                 // It is written as UTF-16 with tab-separated category, item label and value.
-                sw = new StreamWriter(beforCSVFileName, false, Encoding.Unicode);
+                sw = new StreamWriter(csvFileName, false, Encoding.Unicode);
                 foreach (string setdataName in TranslatedData.Keys)
                 {
                     if (m_categoryDictionary.TryGetValue(setdataName, out category) == false)
@@ -401,8 +399,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             }
             catch
             {
-                result = false;
-                return result;
+                return false;
             }
             finally
             {
@@ -472,14 +469,13 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
         private bool SaveCGIFileExec2(string saveFolderPath, string saveFileName, Dictionary<string, List<string>> TranslatedData)
         {
             StreamWriter sw = null;
-            string CSVFileName; string category; string setdataWord; string translatedValue;
+            string csvFileName; string category; string setdataWord; string translatedValue;
             string lineString;
-            bool result;
 
             try
             {
-                CSVFileName = System.IO.Path.Combine(saveFolderPath, saveFileName + ".csv");
-                sw = new StreamWriter(CSVFileName, false, Encoding.Unicode);
+                csvFileName = Path.Combine(saveFolderPath, saveFileName + ".csv");
+                sw = new StreamWriter(csvFileName, false, Encoding.Unicode);
                 foreach (string setdataName in TranslatedData.Keys)
                 {
                     if (m_categoryDictionary.TryGetValue(setdataName, out category) == false)
@@ -494,8 +490,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             }
             catch
             {
-                result = false;
-                return result;
+                return false;
             }
             finally
             {
@@ -516,7 +511,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             string readString ="";
             string[] csvLine = new string[0];
             string WordingFilePath =
-                System.IO.Path.Combine(SharedInstance.DataPath, WORDFILENAME);
+                Path.Combine(SharedInstance.DataPath, WORDFILENAME);
             StreamReader sr = null;
             try
             {
@@ -710,14 +705,14 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
         /// <summary>
         /// GetCameraSetdataCGIで取得したセットアップデータから、データIDと中身を取り出して対応させた辞書にして返却
         /// </summary>
-        /// <param name="beforCGIResult">GetCameraSetdataCGIで取得したセットアップデータ</param>
-        private Dictionary<string, string> MakeSetDataDictionary(string beforCGIResult)
+        /// <param name="cgiResult">GetCameraSetdataCGIで取得したセットアップデータ</param>
+        private Dictionary<string, string> MakeSetDataDictionary(string cgiResult)
         {
-            Dictionary<string, string> BeforData = new Dictionary<string, string>();
+            Dictionary<string, string> setData = new Dictionary<string, string>();
 
             // Splitting on both CR and LF turns every CRLF into one empty entry; those entries are
             // skipped below.
-            String[] csvLines = beforCGIResult.Split(new char[] { '\r', '\n' });
+            String[] csvLines = cgiResult.Split(new char[] { '\r', '\n' });
             foreach (string csvLine in csvLines)
             {
                 if (csvLine.Trim().CompareTo("") != 0)
@@ -725,18 +720,18 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
                     string[] element = separateKeyAndValue(csvLine);
                     // If a code appears twice, the later line wins, so a duplicate never causes an
                     // Add exception.
-                    if (BeforData.ContainsKey(element[0]))
+                    if (setData.ContainsKey(element[0]))
                     {
-                        BeforData[element[0]] = element[1];
+                        setData[element[0]] = element[1];
                     }
                     else
                     {
-                        BeforData.Add(element[0], element[1]);
+                        setData.Add(element[0], element[1]);
                     }
                 }
             }
 
-            return BeforData;
+            return setData;
         }
 
         /// <summary>
@@ -1101,10 +1096,9 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
                     // 2,3" becomes "1/2/3".
                     string[] positionNum = setdataDic[setdataItemName].Split(',');
                     nameInfoBuilder = new StringBuilder();
-                    for (int i = 0; i < positionNum.Length; )
+                    for (int i = 0; i < positionNum.Length; i++)
                     {
                         nameInfoBuilder.Append(positionNum[i].Trim() + "/");
-                        i++;
                     }
                     // Removes the final "/". Split always returns at least one element, so the
                     // builder is never empty at this point.
@@ -1212,7 +1206,6 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             StreamWriter sw = null;
             string diffCSVFileName;
             StringBuilder sb;
-            bool result;
             try
             {
                 diffCSVFileName = Path.Combine(m_directoryBasePath, CmnForm.GetWord((int)eWordID.DiffFileName) + ".csv");
@@ -1290,8 +1283,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             }
             catch
             {
-                result = false;
-                return result;
+                return false;
             }
             finally
             {
@@ -1330,7 +1322,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
         /// </summary>
         private void NullArgumentSupport(
             ref Dictionary<int, string> beforIPAdderDic,
-            ref Dictionary<int, string> beforCGIResultDic,
+            ref Dictionary<int, string> cgiResultDic,
             ref Dictionary<int, string> afterIPAdderDic,
             ref Dictionary<int, string> afterCGIResultDic
         )
@@ -1339,9 +1331,9 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             {
                 beforIPAdderDic = new Dictionary<int, string>();
             }
-            if (beforCGIResultDic == null)
+            if (cgiResultDic == null)
             {
-                beforCGIResultDic = new Dictionary<int, string>();
+                cgiResultDic = new Dictionary<int, string>();
             }
             if (afterIPAdderDic == null)
             {
