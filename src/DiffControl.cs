@@ -143,12 +143,12 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
         /// 指定ディレクトリに設定前および設定後のセットアップデータからなるCGIファイルを用意された形で保存します。
         /// </summary>
         /// <param name="beforIPAdderDic">設定作業を始める前のカメラIPアドレス対応表。</param>
-        /// <param name="cgiResultDic">設定作業を始める前のセットアップデータ対応表。</param>
+        /// <param name="beforCGIResultDic">設定作業を始める前のセットアップデータ対応表。</param>
         /// <param name="afterIPAdderDic">設定作業を終えたカメラIPアドレス対応表。</param>
         /// <param name="afterCGIResultDic">設定作業を終えた後のセットアップデータ対応表。</param>
         /// <param name="selectedPath">設定前のディレクトリと設定後のディレクトリを保存するディレクトリのパス。</param>
         public void SaveCGIFile(Dictionary<int, string> beforIPAdderDic,
-                                Dictionary<int, string> cgiResultDic,
+                                Dictionary<int, string> beforCGIResultDic,
                                 Dictionary<int, string> afterIPAdderDic,
                                 Dictionary<int, string> afterCGIResultDic,
                                 string selectedPath)
@@ -159,7 +159,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             }
             // Null dictionaries are replaced with empty ones, so a missing input simply produces
             // no files for that side.
-            NullArgumentSupport(ref beforIPAdderDic, ref cgiResultDic, ref afterIPAdderDic, ref afterCGIResultDic);
+            NullArgumentSupport(ref beforIPAdderDic, ref beforCGIResultDic, ref afterIPAdderDic, ref afterCGIResultDic);
             bool saveCGIFileResult = true;
 
 
@@ -172,10 +172,10 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
 
             foreach (int cameraId in cameraIdList)
             {
-                if (cgiResultDic.ContainsKey(cameraId) &&
-                    cgiResultDic[cameraId] != null)
+                if (beforCGIResultDic.ContainsKey(cameraId) &&
+                    beforCGIResultDic[cameraId] != null)
                 {
-                    beforDataDictionary = MakeSetDataDictionary(cgiResultDic[cameraId]);
+                    beforDataDictionary = MakeSetDataDictionary(beforCGIResultDic[cameraId]);
                     beforTranslatedDataDic = Translation(beforDataDictionary);
                     // The before IP dictionary must hold every camera ID that has before setup
                     // data, or the indexer throws outside any catch.
@@ -206,7 +206,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
         /// </summary>
         /// <param name="beforIPAdderDic">記録した時のSETdataCGIデータ対応表</param>
         public void SaveDiffFile(Dictionary<int, string> beforIPAdderDic,
-                                Dictionary<int, string> cgiResultDic,
+                                Dictionary<int, string> beforCGIResultDic,
                                 Dictionary<int, string> afterIPAdderDic,
                                 Dictionary<int, string> afterCGIResultDic,
                                 string selectedPath)
@@ -215,7 +215,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             {
                 return;
             }
-            NullArgumentSupport(ref beforIPAdderDic, ref cgiResultDic, ref afterIPAdderDic, ref afterCGIResultDic);
+            NullArgumentSupport(ref beforIPAdderDic, ref beforCGIResultDic, ref afterIPAdderDic, ref afterCGIResultDic);
             bool beforFlag;
             bool afterFlag;
             bool saveDiffFileResult = true;
@@ -232,11 +232,11 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             foreach (int cameraId in cameraIdList)
             {
                 beforFlag = true;
-                if (cgiResultDic.ContainsKey(cameraId))
+                if (beforCGIResultDic.ContainsKey(cameraId))
                 {
-                    if (cgiResultDic[cameraId] != null)
+                    if (beforCGIResultDic[cameraId] != null)
                     {
-                        beforDataDictionary = MakeSetDataDictionary(cgiResultDic[cameraId]);
+                        beforDataDictionary = MakeSetDataDictionary(beforCGIResultDic[cameraId]);
                         beforTranslatedDataDic = Translation(beforDataDictionary);
                     }
                     else
@@ -285,7 +285,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
         /// 差分出力用のCSVファイルも保存します。
         /// </summary>
         public void SaveCGIAndDiffFile(Dictionary<int, string> beforIPAdderDic,
-                                        Dictionary<int, string> cgiResultDic,
+                                        Dictionary<int, string> beforCGIResultDic,
                                         Dictionary<int, string> afterIPAdderDic,
                                         Dictionary<int, string> afterCGIResultDic,
                                         string selectedPath)
@@ -295,7 +295,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
                 return;
             }
 
-            NullArgumentSupport(ref beforIPAdderDic, ref cgiResultDic, ref afterIPAdderDic, ref afterCGIResultDic);
+            NullArgumentSupport(ref beforIPAdderDic, ref beforCGIResultDic, ref afterIPAdderDic, ref afterCGIResultDic);
             bool beforFlag;
             bool afterFlag;
             bool saveCGIFileResult = true;
@@ -313,11 +313,11 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             foreach (int cameraId in cameraIdList)
             {
                 beforFlag = true;
-                if (cgiResultDic.ContainsKey(cameraId))
+                if (beforCGIResultDic.ContainsKey(cameraId))
                 {
-                    if (cgiResultDic[cameraId] != null)
+                    if (beforCGIResultDic[cameraId] != null)
                     {
-                        beforDataDictionary = MakeSetDataDictionary(cgiResultDic[cameraId]);
+                        beforDataDictionary = MakeSetDataDictionary(beforCGIResultDic[cameraId]);
                         beforTranslatedDataDic = Translation(beforDataDictionary);
                         if (SaveCGIFileExec(m_beforDirectoryPath, beforIPAdderDic[cameraId], beforTranslatedDataDic) == false)
                         {
@@ -1322,7 +1322,7 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
         /// </summary>
         private void NullArgumentSupport(
             ref Dictionary<int, string> beforIPAdderDic,
-            ref Dictionary<int, string> cgiResultDic,
+            ref Dictionary<int, string> beforCGIResultDic,
             ref Dictionary<int, string> afterIPAdderDic,
             ref Dictionary<int, string> afterCGIResultDic
         )
@@ -1331,9 +1331,9 @@ namespace Lorvolin.Bus.AdminConsole.AcForms
             {
                 beforIPAdderDic = new Dictionary<int, string>();
             }
-            if (cgiResultDic == null)
+            if (beforCGIResultDic == null)
             {
-                cgiResultDic = new Dictionary<int, string>();
+                beforCGIResultDic = new Dictionary<int, string>();
             }
             if (afterIPAdderDic == null)
             {
